@@ -9,6 +9,8 @@ using ctx = Android.App.Application;
 using sysUi = Android.Views.SystemUiFlags;
 using Android.Views;
 
+[assembly: Dependency(typeof(evletro.KPPage.Droid.InterfaceOrientation))]
+
 namespace evletro.KPPage.Droid
 {
     /// <summary>
@@ -56,10 +58,10 @@ namespace evletro.KPPage.Droid
                         validForLandscapeOrientations = true;
                         break;
 
-                    case Orientation.Any:
-                    case Orientation.Auto:
-                        // Any and Auto allow both groups, so a single entry of either frees
-                        // rotation.
+                    case Orientation.All:
+                    case Orientation.AllButUpsideDown:
+                        // All and AllButUpsideDown allow both groups, so a single entry of either
+                        // frees rotation.
                         validForPortraitOrientations =
                             validForLandscapeOrientations = true;
                         break;
