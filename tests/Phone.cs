@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -17,11 +18,34 @@ public static class Phone
 {
     public static readonly string DataDirectory = Path.Combine(Path.GetTempPath(), "quatetia-tests-" + Environment.ProcessId);
 
+    /// <summary>
+    /// What the server on this machine serves, as stubs/server/ lays it out.
+    /// </summary>
+    public static readonly string ServerDirectory = DataDirectory + "-server";
+
     public static readonly List<string> Lines = new List<string>();
 
     static Phone()
     {
         Environment.SetEnvironmentVariable("APP_DATA_DIRECTORY", DataDirectory);
+        var server = new HttpListener();
+        var port = new Random().Next(20000, 40000);
+        server.Prefixes.Add($"http://127.0.0.1:{port}/");
+        server.Start();
+        Environment.SetEnvironmentVariable("QUATETIA_SERVER", $"http://127.0.0.1:{port}/");
+        Task.Run(async () =>
+        {
+            while (true)
+            {
+                var context = await server.GetContextAsync();
+                var path = Path.Combine(ServerDirectory, context.Request.Url.AbsolutePath.TrimStart('/'));
+                if (File.Exists(path))
+                    await context.Response.OutputStream.WriteAsync(File.ReadAllBytes(path));
+                else
+                    context.Response.StatusCode = 404;
+                context.Response.Close();
+            }
+        });
         Forms.LinePrinted += line => { lock (Lines) Lines.Add(line); };
         new Thread(() =>
         {
@@ -49,7 +73,7 @@ public static class Phone
         return result.Task.Result;
     }
 
-    public static T Run<T>(Func<T> f) => Run(() => Task.FromResult(f()));
+    public static T Run<T>(Func<T> f) => MainLooper.IsMainThread ? f() : Run(() => Task.FromResult(f()));
 
     public static void Run(Action action) => Run(() => { action(); return true; });
 

@@ -24,7 +24,7 @@ namespace QUATETIA {
 		/// <summary>
 		/// Opens the organisation's website in the device's external browser.
 		/// </summary>
-		public void LinkTapped (){
+		public void LinkTapped (object sender, EventArgs e){
 			Device.OpenUri (new Uri ("http://www.foundation.example/"));
 		}
 	}

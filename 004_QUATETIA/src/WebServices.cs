@@ -51,7 +51,8 @@ namespace QUATETIA
 
                     using (HttpContent content = response.Content)
                     {
-                        Stream stream = await content.ReadAsStreamAsync();
+                        // Copied out of the content, whose own stream is disposed with it.
+                        Stream stream = new MemoryStream(await content.ReadAsByteArrayAsync());
 
                         if (stream == null)
                             throw new Exception();

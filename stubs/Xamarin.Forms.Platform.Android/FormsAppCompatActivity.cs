@@ -5,6 +5,8 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Threading.Tasks;
+
 
 namespace Xamarin.Forms.Platform.Android
 {
@@ -64,6 +66,7 @@ namespace Xamarin.Forms.Platform.Android
                 navigationPage.Pushed += OnPushed;
                 navigationPage.Popped += OnPopped;
                 navigationPage.PoppedToRoot += OnPopped;
+                ((INavigationPageController)navigationPage).PopRequested += OnPopRequested;
             }
 
             Forms.Print($"page: {((page as NavigationPage)?.CurrentPage ?? page).GetType().FullName}");
@@ -79,6 +82,17 @@ namespace Xamarin.Forms.Platform.Android
             if (stack.Count > 1)
                 stack[stack.Count - 2].SendDisappearing();
             Show(e.Page);
+        }
+
+        /// <summary>
+        /// As a native transition does, a pop takes the page off the stack on a later turn of the
+        /// main loop.
+        /// </summary>
+        private void OnPopRequested(object sender, Internals.NavigationRequestedEventArgs e)
+        {
+            var transition = new TaskCompletionSource<bool>();
+            MainLooper.Current.Post(_ => transition.SetResult(true), null);
+            e.Task = transition.Task;
         }
 
         private void OnPopped(object sender, NavigationEventArgs e)

@@ -167,15 +167,15 @@ namespace QUATETIA.ContentViews
             if (_gpxVM?.WayPoints == null) { return; }
 
             var image_start = BitmapDescriptorFactory.FromStream(
-                        Resources.Current.GetResourceStream("QUATETIA.resources.maps.pin_startfinish.png")
+                        QUATETIA.Resources.Current.GetResourceStream("QUATETIA.resources.maps.pin_startfinish.png")
                         );
 
             var image_superstopcharger = BitmapDescriptorFactory.FromStream(
-                        Resources.Current.GetResourceStream("QUATETIA.resources.maps.pin_e_superstop.png")
+                        QUATETIA.Resources.Current.GetResourceStream("QUATETIA.resources.maps.pin_e_superstop.png")
                         );
 
             var image_superstop = BitmapDescriptorFactory.FromStream(
-                        Resources.Current.GetResourceStream("QUATETIA.resources.maps.pin_superstop.png")
+                        QUATETIA.Resources.Current.GetResourceStream("QUATETIA.resources.maps.pin_superstop.png")
                         );
 
             lock(_cleanUpLock)

@@ -5,7 +5,6 @@ using System.IO;
 using System.Threading.Tasks;
 using evletro.CarouselTabs;
 using QUATETIA.Model;
-using QUATETIA.Models;
 using QUATETIA.ViewModels;
 using SkiaScene;
 using SkiaScene.TouchManipulation;

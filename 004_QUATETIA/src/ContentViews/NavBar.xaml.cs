@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
 
-using evletro.SkiaScene;
+using SkiaScene;
 
 using TouchTracking.Forms;
 using TouchTracking;

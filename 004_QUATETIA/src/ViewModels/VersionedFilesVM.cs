@@ -268,7 +268,7 @@ namespace QUATETIA.ViewModels
             {
                 Trace($"Progress:\tWriteFile({remoteVersionedFile.Uri})");
 
-                Stream remoteStream = await WebServices.GetRemoteDataAsync(new Uri("https://files.example/files/quatetia/" + "/" + remoteVersionedFile.Uri));
+                Stream remoteStream = await WebServices.GetRemoteDataAsync(new Uri(Constants.Web.FilesBaseURL + "/" + remoteVersionedFile.Uri));
 
                 string localPath = ResolveLibraryPath(remoteVersionedFile.LocalPath);
                 Directory.CreateDirectory(Path.GetDirectoryName(localPath));

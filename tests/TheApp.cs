@@ -1,0 +1,69 @@
+using System;
+using System.IO;
+using System.Linq;
+using QUATETIA.Droid;
+using Xamarin.Forms;
+
+/// <summary>
+/// Starts the app as the phone does, through the example's MainActivity, and works its views
+/// as a finger would.
+/// </summary>
+public static class TheApp
+{
+    public static readonly string StubServer = Path.Combine(AppContext.BaseDirectory, "../../../../stubs/server");
+
+    /// <summary>
+    /// Starts the app; when fresh, on an empty data folder, with the server serving stubs/server/
+    /// as changed by serve.
+    /// </summary>
+    public static MainActivity Start(bool fresh = true, Action<string> serve = null)
+    {
+        if (fresh)
+        {
+            foreach (var directory in new[] { Phone.DataDirectory, Phone.ServerDirectory })
+                if (Directory.Exists(directory))
+                    Directory.Delete(directory, true);
+            foreach (var file in Directory.GetFiles(StubServer, "*", SearchOption.AllDirectories))
+            {
+                var copy = Path.Combine(Phone.ServerDirectory, Path.GetRelativePath(StubServer, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
+            serve?.Invoke(Phone.ServerDirectory);
+        }
+
+        lock (Phone.Lines)
+            Phone.Lines.Clear();
+        return Phone.Run(() =>
+        {
+            var activity = new MainActivity();
+            activity.Create();
+            return activity;
+        });
+    }
+
+    public static Page CurrentPage => Phone.Run(() => (Application.Current.MainPage as NavigationPage)?.CurrentPage ?? Application.Current.MainPage);
+
+    public static T WaitFor<T>() where T : Page
+    {
+        Phone.WaitUntil(() => CurrentPage is T);
+        return (T)CurrentPage;
+    }
+
+    public static T Find<T>(Element root, Func<T, bool> match = null) =>
+        Phone.Run(() => root.Descendants().OfType<T>().First(element => match == null || match(element)));
+
+    public static void Tap(View view) => Phone.Run(() =>
+    {
+        foreach (var recognizer in view.GestureRecognizers.OfType<TapGestureRecognizer>())
+            recognizer.SendTapped(view);
+    });
+
+    public static void Click(Button button) => Phone.Run(() => ((IButtonController)button).SendClicked());
+
+    public static string[] Lines(string prefix)
+    {
+        lock (Phone.Lines)
+            return Phone.Lines.Where(line => line.StartsWith(prefix)).ToArray();
+    }
+}
