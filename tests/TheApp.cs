@@ -42,6 +42,26 @@ public static class TheApp
         });
     }
 
+    /// <summary>
+    /// A fresh start through the consent page (maps allowed or not) and the About page to the
+    /// main page.
+    /// </summary>
+    public static QUATETIA.MainPage OpenMainPage(bool allowMaps = true, Action<string> serve = null)
+    {
+        Start(serve: serve);
+        var consent = WaitFor<QUATETIA.GoogleMapsConsentPage>();
+        Phone.Run(() => Find<Switch>(consent).IsToggled = allowMaps);
+        Click(Find<Button>(consent));
+        Click(Find<Button>(WaitFor<QUATETIA.AboutPage>()));
+        return WaitFor<QUATETIA.MainPage>();
+    }
+
+    /// <summary>
+    /// The nav bar's visible button with that image: menu_button, back_button or contact_button.
+    /// </summary>
+    public static void NavBarButton(Page page, string image) =>
+        Click(Find<evletro.Buttons.ImageButton>(page, b => b.IsVisible && b.Image.File == image));
+
     public static Page CurrentPage => Phone.Run(() => (Application.Current.MainPage as NavigationPage)?.CurrentPage ?? Application.Current.MainPage);
 
     public static T WaitFor<T>() where T : Page

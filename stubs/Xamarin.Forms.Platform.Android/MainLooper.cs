@@ -15,7 +15,7 @@ namespace Xamarin.Forms.Platform.Android
         private static readonly Action _quit = () => { };
         private static Thread _thread;
 
-        public static MainLooper Current { get; } = new MainLooper();
+        public static new MainLooper Current { get; } = new MainLooper();
 
         public static bool IsMainThread => Thread.CurrentThread == _thread;
 
