@@ -57,6 +57,22 @@ public static class TheApp
     }
 
     /// <summary>
+    /// Opens the day's page from the main page.
+    /// </summary>
+    public static QUATETIA.DayXPage OpenDay(int day, bool allowMaps = true)
+    {
+        var main = OpenMainPage(allowMaps);
+        Tap(Find<QUATETIA.ContentViews.DayButton>(main, button => button.DayNumber == day));
+        return WaitFor<QUATETIA.DayXPage>();
+    }
+
+    /// <summary>
+    /// Taps the carousel's header entry with that title.
+    /// </summary>
+    public static void SelectTab(Page dayPage, string title) =>
+        Tap((View)Find<Label>(dayPage, label => label.Text == title && label.Parent is StackLayout).Parent);
+
+    /// <summary>
     /// The nav bar's visible button with that image: menu_button, back_button or contact_button.
     /// </summary>
     public static void NavBarButton(Page page, string image) =>
