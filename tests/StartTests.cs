@@ -85,4 +85,15 @@ public class StartTests
         TheApp.WaitFor<GoogleMapsConsentPage>();
         Assert.NotEqual("later", Data("abcinfo/a.txt"));
     }
+
+    [Fact]
+    public void WithoutTheServerTheAppStartsOnItsBundledFilesAndTriesAgainNextStart()
+    {
+        TheApp.Start(serve: server => Directory.Delete(Path.Combine(server, "files"), true));
+        TheApp.WaitFor<GoogleMapsConsentPage>();
+
+        Assert.Equal(File.ReadAllText(Path.Combine(TheApp.StubServer, "../../004_QUATETIA/versionedfiles/abcinfo/b.txt")), Data("abcinfo/b.txt"));
+        Assert.Equal(System.DateTime.MinValue, Preferences.Get("VersionedFilesLastUpdateKey", System.DateTime.MinValue));
+        Assert.Null(Phone.Run(() => MessagesService.Current.MessagesOfTheDay.FirstOrDefault()));
+    }
 }

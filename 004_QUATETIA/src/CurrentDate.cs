@@ -51,11 +51,7 @@ namespace QUATETIA
         public DateTime Today
         {
             get => this._today;
-            private set
-            {
-                if (this._today != value)
-                    this.SetProperty(ref this._today, value, nameof(Today));
-            }
+            private set => this.SetProperty(ref this._today, value, nameof(Today));
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Serialization;
@@ -36,8 +35,8 @@ namespace QUATETIA.Model
       /// <summary>
       /// The value of the entry with this key and language, else of the entry with this key and
       /// no language, converted to T: a string as it is, another type through its Xamarin.Forms
-      /// type converter (e.g. Rectangle from "x,y,w,h") or, for plain values such as int and
-      /// double, through Convert. default(T) when there is no such entry or it does not convert.
+      /// type converter (e.g. Rectangle from "x,y,w,h"). default(T) when there is no such entry or
+      /// it does not convert.
       /// </summary>
       public T GetInfoValueOrDefault<T>(string key, string language)
       {
@@ -55,9 +54,6 @@ namespace QUATETIA.Model
             Type converterType = attribute != null ? Type.GetType(attribute.ConverterTypeName) : null;
             if (converterType != null && Activator.CreateInstance(converterType) is Xamarin.Forms.TypeConverter converter)
                return (T)converter.ConvertFromInvariantString(text);
-
-            if (typeof(IConvertible).GetTypeInfo().IsAssignableFrom(typeof(T).GetTypeInfo()))
-               return (T)Convert.ChangeType(text, typeof(T), CultureInfo.InvariantCulture);
          }
          catch
          {
