@@ -5,17 +5,13 @@ using System;
 namespace Microsoft.AppCenter
 {
     /// <summary>
-    /// Starts App Center services; here it only records that it was started.
+    /// Starts App Center services; here it accepts the start and sends nothing.
     /// </summary>
     public static class AppCenter
     {
-        /// <summary>Whether <see cref="Start"/> has been called.</summary>
-        public static bool Configured { get; private set; }
-
         /// <summary>Starts <paramref name="services"/> with <paramref name="appSecret"/>; sends nothing.</summary>
         public static void Start(string appSecret, params Type[] services)
         {
-            Configured = true;
         }
     }
 }

@@ -13,13 +13,7 @@ namespace SkiaScene.TouchManipulation
     public enum TouchManipulationMode
     {
         /// <summary>Pan and pinch-zoom, no rotation.</summary>
-        None,
-
-        /// <summary>Pan only; a pinch moves the scene with the fingers' midpoint.</summary>
-        PanOnly,
-
-        /// <summary>Pan and pinch-zoom.</summary>
-        IsotropicScale
+        None
     }
 
     /// <summary>
@@ -41,11 +35,6 @@ namespace SkiaScene.TouchManipulation
         /// Starts answering the recogniser's pans and pinches.
         /// </summary>
         void StartResponding();
-
-        /// <summary>
-        /// Stops answering them.
-        /// </summary>
-        void StopResponding();
     }
 
     /// <summary>
@@ -86,16 +75,6 @@ namespace SkiaScene.TouchManipulation
             _recognizer.OnPinch += OnPinch;
         }
 
-        /// <inheritdoc />
-        public void StopResponding()
-        {
-            if (!_responding)
-                return;
-            _responding = false;
-            _recognizer.OnPan -= OnPan;
-            _recognizer.OnPinch -= OnPinch;
-        }
-
         private void OnPan(object sender, PanEventArgs args)
         {
             _scene.MoveByVector(args.NewPoint - args.PreviousPoint);
@@ -110,7 +89,7 @@ namespace SkiaScene.TouchManipulation
             var newMiddle = Middle(args.NewPoint, args.PivotPoint);
             _scene.MoveByVector(newMiddle - previousMiddle);
             var previousDistance = SKPoint.Distance(args.PreviousPoint, args.PivotPoint);
-            if (TouchManipulationMode != TouchManipulationMode.PanOnly && previousDistance > 0)
+            if (previousDistance > 0)
                 _scene.ZoomByScaleFactor(_scene.GetCanvasPointFromViewPoint(newMiddle),
                     SKPoint.Distance(args.NewPoint, args.PivotPoint) / previousDistance);
             Invalidate();

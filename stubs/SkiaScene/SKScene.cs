@@ -74,11 +74,6 @@ namespace SkiaScene
         float GetScale();
 
         /// <summary>
-        /// The map point shown at ScreenCenter.
-        /// </summary>
-        SKPoint GetCenter();
-
-        /// <summary>
         /// The map point shown at a view point (pixels).
         /// </summary>
         SKPoint GetCanvasPointFromViewPoint(SKPoint viewPoint);
@@ -164,12 +159,6 @@ namespace SkiaScene
         public float GetScale()
         {
             return _scale;
-        }
-
-        /// <inheritdoc />
-        public SKPoint GetCenter()
-        {
-            return _center;
         }
 
         /// <inheritdoc />
