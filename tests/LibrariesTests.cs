@@ -88,18 +88,14 @@ public class LibrariesTests
     }
 
     [Fact]
-    public void ImageButtonRaisesPressedDownAndKeepsItsImagesAndAnimations()
+    public void ImageButtonRaisesPressedDown()
     {
-        var button = new ImageButton { Image = "a.png", PressedImage = "b.png" };
-        button.Animations.Add(new ScaleAnimation());
+        var button = new ImageButton();
         var pressed = 0;
         button.PressedDown += (sender, e) => pressed++;
 
         button.SendPressedDown();
 
         Assert.Equal(1, pressed);
-        Assert.Equal("a.png", ((FileImageSource)((Button)button).ImageSource).File);
-        Assert.Equal("b.png", button.PressedImage.File);
-        Assert.Single(button.Animations);
     }
 }

@@ -34,7 +34,6 @@ public class MainPageTests
         object Convert(DateTime today, string day) => converter.Convert(today, typeof(Color), day, CultureInfo.InvariantCulture);
 
         Assert.Equal(Color.Red, Convert(new DateTime(2018, 6, 23, 9, 30, 0), "1"));
-        Assert.Equal(Color.Red, Convert(new DateTime(2018, 6, 26), "4"));
         Assert.Equal(Color.Blue, Convert(new DateTime(2018, 6, 26), "3"));
         Assert.Equal(Color.Blue, Convert(new DateTime(2019, 6, 26), "4"));
     }

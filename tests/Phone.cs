@@ -25,6 +25,8 @@ public static class Phone
 
     public static readonly List<string> Lines = new List<string>();
 
+    private static Exception crash;
+
     static Phone()
     {
         Environment.SetEnvironmentVariable("APP_DATA_DIRECTORY", DataDirectory);
@@ -52,7 +54,7 @@ public static class Phone
             while (true)
             {
                 try { MainLooper.Loop(); return; }
-                catch (Exception e) { Console.WriteLine($"crash: {e}"); }
+                catch (Exception e) { crash = e; }
             }
         }) { IsBackground = true }.Start();
     }
@@ -70,6 +72,9 @@ public static class Phone
         }, null);
         if (!result.Task.Wait(TimeSpan.FromSeconds(20)))
             throw new TimeoutException();
+        var e = Interlocked.Exchange(ref crash, null);
+        if (e != null)
+            throw new Exception("The app crashed on the main loop", e);
         return result.Task.Result;
     }
 

@@ -56,7 +56,7 @@ public class StartTests
     }
 
     [Fact]
-    public void UpdateDownloadsNewerAndNewFilesDeletesUnlistedOnesAndKeepsFailedOnesOncePerDay()
+    public void UpdateDownloadsNewerAndNewFilesForUseAtOnceDeletesUnlistedOnesAndKeepsFailedOnesOncePerDay()
     {
         TheApp.Start(serve: server =>
         {
@@ -65,12 +65,20 @@ public class StartTests
             var files = index.Root.Elements().ToList();
             files.Single(f => (string)f.Attribute("Id") == "abcinfo/c.txt").Remove();
             files.Single(f => (string)f.Attribute("Id") == "abcinfo/a.txt").SetAttributeValue("Version", 3);
+            files.Single(f => (string)f.Attribute("Id") == "abcinfo/abcinfo.xml").SetAttributeValue("Version", 2);
             index.Root.Add(new XElement(files[0].Name, new XAttribute("Id", "abcinfo/d.txt"), new XAttribute("Version", 1),
                 new XAttribute("Uri", "abcinfo/d.txt"), new XAttribute("LocalPath", "abcinfo/d.txt")));
             index.Save(indexPath);
             File.WriteAllText(Path.Combine(server, "files/quatetia/abcinfo/d.txt"), "new file");
+            File.WriteAllText(Path.Combine(server, "files/quatetia/abcinfo/abcinfo.xml"),
+                "<AbcInfoLibrary><AbcInfo Id=\"abcinfo/d.txt\" Title=\"Parking\"/></AbcInfoLibrary>");
         });
-        TheApp.WaitFor<GoogleMapsConsentPage>();
+        TheApp.Click(TheApp.Find<Button>(TheApp.WaitFor<GoogleMapsConsentPage>()));
+        TheApp.Click(TheApp.Find<Button>(TheApp.WaitFor<AboutPage>()));
+        TheApp.Click(TheApp.Find<Button>(TheApp.WaitFor<MainPage>(), button => button.Text == "Info"));
+        var abcPage = TheApp.WaitFor<AbcPage>();
+        TheApp.Find<Label>(abcPage, label => label.Text == "Parking");
+        TheApp.Find<Label>(abcPage, label => label.Text == "new file");
 
         Assert.Equal("new file", Data("abcinfo/d.txt"));
         Assert.False(File.Exists(Path.Combine(Phone.DataDirectory, "abcinfo/c.txt")));
@@ -82,18 +90,23 @@ public class StartTests
 
         File.WriteAllText(Path.Combine(Phone.ServerDirectory, "files/quatetia/abcinfo/a.txt"), "later");
         TheApp.Start(fresh: false);
-        TheApp.WaitFor<GoogleMapsConsentPage>();
+        TheApp.WaitFor<AboutPage>();
         Assert.NotEqual("later", Data("abcinfo/a.txt"));
     }
 
     [Fact]
     public void WithoutTheServerTheAppStartsOnItsBundledFilesAndTriesAgainNextStart()
     {
-        TheApp.Start(serve: server => Directory.Delete(Path.Combine(server, "files"), true));
+        TheApp.Start(serve: server => Directory.Move(Path.Combine(server, "files"), Path.Combine(server, "off")));
         TheApp.WaitFor<GoogleMapsConsentPage>();
 
         Assert.Equal(File.ReadAllText(Path.Combine(TheApp.StubServer, "../../004_QUATETIA/versionedfiles/abcinfo/b.txt")), Data("abcinfo/b.txt"));
         Assert.Equal(System.DateTime.MinValue, Preferences.Get("VersionedFilesLastUpdateKey", System.DateTime.MinValue));
-        Assert.Null(Phone.Run(() => MessagesService.Current.MessagesOfTheDay.FirstOrDefault()));
+
+        Directory.Move(Path.Combine(Phone.ServerDirectory, "off"), Path.Combine(Phone.ServerDirectory, "files"));
+        TheApp.Start(fresh: false);
+        TheApp.WaitFor<GoogleMapsConsentPage>();
+        Assert.Equal(File.ReadAllText(Path.Combine(TheApp.StubServer, "files/quatetia/abcinfo/b.txt")), Data("abcinfo/b.txt"));
+        Assert.Equal(System.DateTime.Today, Preferences.Get("VersionedFilesLastUpdateKey", System.DateTime.MinValue));
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using QUATETIA.Droid;
 using Xamarin.Forms;
 
@@ -13,8 +14,8 @@ public static class TheApp
     public static readonly string StubServer = Path.Combine(AppContext.BaseDirectory, "../../../../stubs/server");
 
     /// <summary>
-    /// Starts the app; when fresh, on an empty data folder, with the server serving stubs/server/
-    /// as changed by serve.
+    /// Starts the app; when fresh, in a new process (the app's singletons begin anew), on an empty
+    /// data folder, with the server serving stubs/server/ as changed by serve.
     /// </summary>
     public static MainActivity Start(bool fresh = true, Action<string> serve = null)
     {
@@ -30,6 +31,8 @@ public static class TheApp
                 File.Copy(file, copy);
             }
             serve?.Invoke(Phone.ServerDirectory);
+            foreach (var type in typeof(QUATETIA.App).Assembly.GetTypes())
+                type.GetField("_current", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, null);
         }
 
         lock (Phone.Lines)

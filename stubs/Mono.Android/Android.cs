@@ -129,7 +129,6 @@ namespace Android.Views
     {
         Rotation0 = 0,
         Rotation90 = 1,
-        Rotation180 = 2,
         Rotation270 = 3
     }
 

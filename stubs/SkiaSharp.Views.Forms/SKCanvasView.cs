@@ -61,7 +61,7 @@ namespace SkiaSharp.Views.Forms
             using (var surface = SKSurface.Create(info))
             {
                 if (surface != null)
-                    PaintSurface?.Invoke(this, new SKPaintSurfaceEventArgs(surface, info));
+                    PaintSurface?.Invoke(this, new SKPaintSurfaceEventArgs(surface));
             }
         }
     }
@@ -74,21 +74,15 @@ namespace SkiaSharp.Views.Forms
         /// <summary>
         /// Creates the arguments for a paint on <paramref name="surface"/>.
         /// </summary>
-        public SKPaintSurfaceEventArgs(SKSurface surface, SKImageInfo info)
+        public SKPaintSurfaceEventArgs(SKSurface surface)
         {
             Surface = surface;
-            Info = info;
         }
 
         /// <summary>
         /// The surface to draw on; valid only during the handler.
         /// </summary>
         public SKSurface Surface { get; }
-
-        /// <summary>
-        /// The surface's size and pixel format.
-        /// </summary>
-        public SKImageInfo Info { get; }
     }
 
     /// <summary>

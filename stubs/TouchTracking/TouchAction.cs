@@ -10,7 +10,6 @@ namespace TouchTracking
     /// </summary>
     public enum TouchActionType
     {
-        Entered,
         Pressed,
         Moved,
         Released,
@@ -31,7 +30,6 @@ namespace TouchTracking
             Id = id;
             Type = type;
             Location = location;
-            IsInContact = isInContact;
         }
 
         /// <summary>
@@ -48,11 +46,6 @@ namespace TouchTracking
         /// Where, relative to the element, in device-independent units.
         /// </summary>
         public Point Location { get; }
-
-        /// <summary>
-        /// Whether the finger touches the screen.
-        /// </summary>
-        public bool IsInContact { get; }
     }
 
     /// <summary>

@@ -31,17 +31,7 @@ namespace Xamarin.Essentials
     public enum GeolocationAccuracy
     {
         /// <summary>The platform's default.</summary>
-        Default,
-        /// <summary>Lowest precision.</summary>
-        Lowest,
-        /// <summary>Low precision.</summary>
-        Low,
-        /// <summary>Medium precision.</summary>
-        Medium,
-        /// <summary>High precision.</summary>
-        High,
-        /// <summary>Best precision.</summary>
-        Best
+        Default
     }
 
     /// <summary>
@@ -52,15 +42,7 @@ namespace Xamarin.Essentials
         /// <summary>Creates a request with the given accuracy and time limit.</summary>
         public GeolocationRequest(GeolocationAccuracy accuracy, TimeSpan timeout)
         {
-            DesiredAccuracy = accuracy;
-            Timeout = timeout;
         }
-
-        /// <summary>The requested accuracy.</summary>
-        public GeolocationAccuracy DesiredAccuracy { get; set; }
-
-        /// <summary>How long to wait for a fix.</summary>
-        public TimeSpan Timeout { get; set; }
     }
 
     /// <summary>

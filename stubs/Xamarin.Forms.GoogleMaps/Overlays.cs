@@ -26,7 +26,7 @@ namespace Xamarin.Forms.GoogleMaps
     }
 
     /// <summary>
-    /// A region: a centre and its height and width in degrees.
+    /// A region around a centre.
     /// </summary>
     public class MapSpan
     {
@@ -34,36 +34,20 @@ namespace Xamarin.Forms.GoogleMaps
         public MapSpan(Position center, double latitudeDegrees, double longitudeDegrees)
         {
             Center = center;
-            LatitudeDegrees = latitudeDegrees;
-            LongitudeDegrees = longitudeDegrees;
         }
 
         /// <summary>The centre.</summary>
         public Position Center { get; }
-
-        /// <summary>The height in degrees of latitude.</summary>
-        public double LatitudeDegrees { get; }
-
-        /// <summary>The width in degrees of longitude.</summary>
-        public double LongitudeDegrees { get; }
     }
 
     /// <summary>
-    /// A camera move: a position and a zoom level.
+    /// A camera move.
     /// </summary>
     public class CameraUpdate
     {
-        internal CameraUpdate(Position position, double zoom)
+        internal CameraUpdate()
         {
-            Position = position;
-            Zoom = zoom;
         }
-
-        /// <summary>The position the camera centres on.</summary>
-        public Position Position { get; }
-
-        /// <summary>The zoom level.</summary>
-        public double Zoom { get; }
     }
 
     /// <summary>
@@ -72,21 +56,17 @@ namespace Xamarin.Forms.GoogleMaps
     public static class CameraUpdateFactory
     {
         /// <summary>A camera centred on <paramref name="position"/> at <paramref name="zoom"/>.</summary>
-        public static CameraUpdate NewPositionZoom(Position position, double zoom) => new CameraUpdate(position, zoom);
+        public static CameraUpdate NewPositionZoom(Position position, double zoom) => new CameraUpdate();
     }
 
     /// <summary>
-    /// A pin's image, kept as its bytes.
+    /// A pin's image.
     /// </summary>
     public class BitmapDescriptor
     {
-        internal BitmapDescriptor(byte[] bytes)
+        internal BitmapDescriptor()
         {
-            Bytes = bytes;
         }
-
-        /// <summary>The image's bytes.</summary>
-        public byte[] Bytes { get; }
     }
 
     /// <summary>
@@ -102,11 +82,7 @@ namespace Xamarin.Forms.GoogleMaps
             {
                 throw new ArgumentNullException(nameof(stream));
             }
-            using (var copy = new MemoryStream())
-            {
-                stream.CopyTo(copy);
-                return new BitmapDescriptor(copy.ToArray());
-            }
+            return new BitmapDescriptor();
         }
     }
 

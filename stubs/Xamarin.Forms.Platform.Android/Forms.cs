@@ -28,7 +28,7 @@ namespace Xamarin.Forms
         /// </summary>
         public static Android.Content.Context Context { get; private set; }
 
-        public static bool IsInitialized { get; private set; }
+        private static bool IsInitialized { get; set; }
 
         /// <summary>
         /// Raised for each line the host prints: pages shown, alerts, URIs opened.

@@ -314,12 +314,13 @@ namespace QUATETIA.ViewModels
         {
             // The index is rewritten only after every download and delete, so the saved versions
             // match what is on disk. The date is set last, so a throw while writing the index
-            // leaves today's check open.
+            // leaves today's check open. From then on LocalPath reads the index just saved.
             using (var file = File.CreateText(VersionedFilesLocalPath))
             {
                 await file.WriteAsync(Serializer.Serialize(_nextLocalVersionedFiles));
             }
 
+            _localVersionedFiles = _nextLocalVersionedFiles;
             _remoteVersionedFiles = null;
             _nextLocalVersionedFiles = null;
 
