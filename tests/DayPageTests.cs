@@ -1,6 +1,9 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using QUATETIA;
 using QUATETIA.ContentViews;
+using QUATETIA.ViewModels;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
 using TouchTracking;
@@ -73,9 +76,10 @@ public class DayPageTests
     }
 
     [Fact]
-    public void StopButtonOpensTheStopPageWhoseMoreInfoOpensItsLinkOrIsHidden()
+    public void StopButtonOpensTheStopPageWhoseMoreInfoOpensItsLinkOrIsHiddenAsIsAMissingPhoto()
     {
-        var page = TheApp.OpenDay(3);
+        var page = TheApp.OpenDay(3, serve: server => TheApp.ServeNewer(server, "data/superstops.xml",
+            xml => xml.Replace("<Info Key=\"Photo\">photos/stop31.png</Info>", "")));
         TheApp.Click(TheApp.Find<Button>(page, button => button.Text == "3.32 Cuijk quay"));
         var stop = TheApp.WaitFor<SuperStopPage>();
         TheApp.Find<Label>(stop, label => label.Text == "Cuijk quay");
@@ -86,7 +90,9 @@ public class DayPageTests
 
         TheApp.NavBarButton(stop, "back_button");
         TheApp.Click(TheApp.Find<Button>(TheApp.WaitFor<DayXPage>(), button => button.Text == "3.31 Mook heath"));
-        Assert.False(Phone.Run(() => TheApp.Find<Button>(TheApp.WaitFor<SuperStopPage>(), b => b.Text == "More info").IsVisible));
+        var withoutLinkOrPhoto = TheApp.WaitFor<SuperStopPage>();
+        Assert.False(Phone.Run(() => TheApp.Find<Button>(withoutLinkOrPhoto, b => b.Text == "More info").IsVisible));
+        Assert.Null(Phone.Run(() => TheApp.Find<FFImageLoading.Forms.CachedImage>(withoutLinkOrPhoto, i => Grid.GetRow(i) == 2).Source));
     }
 
     [Fact]
@@ -165,6 +171,16 @@ public class DayPageTests
             Assert.True(nextMap.IsTrafficEnabled);
             Assert.Equal(MapType.Terrain, nextMap.MapType);
             Phone.WaitUntil(() => nextMap.MyLocationEnabled && nextMap.UiSettings.MyLocationButtonEnabled);
+
+            // After a new start the settings announce a change back to a default too.
+            typeof(MapsSettings).GetField("_current", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            var changed = new List<string>();
+            MapsSettings.Current.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+            TheApp.Click(TheApp.Find<evletro.Buttons.ImageButton>(TheApp.CurrentPage, b => b.Image.File == "map_settings"));
+            var restarted = TheApp.WaitFor<MapSettingsPage>();
+            Phone.Run(() => TheApp.Find<Switch>(restarted).IsToggled = false);
+            Phone.Run(() => TheApp.Find<Picker>(restarted).SelectedIndex = 0);
+            Assert.Equal(new[] { "IsTrafficEnabled", "MapType" }, changed);
         }
         finally
         {

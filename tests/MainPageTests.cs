@@ -28,6 +28,16 @@ public class MainPageTests
     }
 
     [Fact]
+    public void DayButtonOpensTheDayWithoutStopsWhenTheStopsFailToLoad()
+    {
+        var main = TheApp.OpenMainPage(serve: server => TheApp.ServeNewer(server, "data/superstops.xml", xml => xml.Substring(0, 200)));
+        TheApp.Tap(TheApp.Find<DayButton>(main, button => button.DayNumber == 3));
+
+        var dayPage = TheApp.WaitFor<DayXPage>();
+        Assert.Empty(Phone.Run(() => TheApp.Find<DayXInfoCV>(dayPage).Descendants().OfType<Button>().ToList()));
+    }
+
+    [Fact]
     public void DayHighlightConverterHighlightsTheEventDayThatIsToday()
     {
         var converter = new DayHighlightConverter { HighlightedColor = Color.Red, NormalColor = Color.Blue };

@@ -62,11 +62,23 @@ public static class TheApp
     /// <summary>
     /// Opens the day's page from the main page.
     /// </summary>
-    public static QUATETIA.DayXPage OpenDay(int day, bool allowMaps = true)
+    public static QUATETIA.DayXPage OpenDay(int day, bool allowMaps = true, Action<string> serve = null)
     {
-        var main = OpenMainPage(allowMaps);
+        var main = OpenMainPage(allowMaps, serve);
         Tap(Find<QUATETIA.ContentViews.DayButton>(main, button => button.DayNumber == day));
         return WaitFor<QUATETIA.DayXPage>();
+    }
+
+    /// <summary>
+    /// Has the server serve the bundled file with that Id as a newer version, changed by change.
+    /// </summary>
+    public static void ServeNewer(string server, string id, Func<string, string> change)
+    {
+        var indexPath = Path.Combine(server, "files/routes/versionedfiles.xml");
+        File.WriteAllText(indexPath, File.ReadAllText(indexPath).Replace($"Id=\"{id}\" Version=\"1\"", $"Id=\"{id}\" Version=\"2\""));
+        var path = Path.Combine(server, "files/quatetia", id);
+        Directory.CreateDirectory(Path.GetDirectoryName(path));
+        File.WriteAllText(path, change(File.ReadAllText(Path.Combine(StubServer, "../../004_QUATETIA/versionedfiles", id))));
     }
 
     /// <summary>

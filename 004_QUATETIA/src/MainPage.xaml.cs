@@ -65,8 +65,8 @@ namespace QUATETIA
                     {
                         var day = _viewModel.DaysLibrary.Days.Where(d => d.Number == dayNumber).FirstOrDefault();
                         // Stops are matched by day number, so a day missing from the library
-                        // yields stops whose Day is null.
-                        List<Model.SuperStop> superstops = new List<Model.SuperStop>(_viewModel?.SuperStopsLibrary?.SuperStops?.Where(s => s.Day == day?.Number));
+                        // yields stops whose Day is null; stops that failed to load give none.
+                        List<Model.SuperStop> superstops = new List<Model.SuperStop>(_viewModel?.SuperStopsLibrary?.SuperStops?.Where(s => s.Day == day?.Number) ?? Enumerable.Empty<Model.SuperStop>());
                         await Navigation.PushAsync(new DayXPage(day, superstops));
 
                     }

@@ -35,6 +35,11 @@ namespace SkiaScene.TouchManipulation
         /// Starts answering the recogniser's pans and pinches.
         /// </summary>
         void StartResponding();
+
+        /// <summary>
+        /// Stops answering the recogniser's gestures.
+        /// </summary>
+        void StopResponding();
     }
 
     /// <summary>
@@ -73,6 +78,16 @@ namespace SkiaScene.TouchManipulation
             _responding = true;
             _recognizer.OnPan += OnPan;
             _recognizer.OnPinch += OnPinch;
+        }
+
+        /// <inheritdoc />
+        public void StopResponding()
+        {
+            if (!_responding)
+                return;
+            _responding = false;
+            _recognizer.OnPan -= OnPan;
+            _recognizer.OnPinch -= OnPinch;
         }
 
         private void OnPan(object sender, PanEventArgs args)

@@ -63,8 +63,8 @@ namespace QUATETIA.ContentViews
         private void OnViewModelPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // Only the three route toggles are handled, and only once the renderer exists. Toggles
-            // made before loading are instead picked up from the view model when the renderer is
-            // created.
+            // made before or during loading are instead picked up from the view model when the
+            // renderer is published.
             if (e.PropertyName == nameof(DayXVM.ShowShortRoute) && _sceneRenderer != null)
                 _sceneRenderer.ShowShortRoute = _viewModel.ShowShortRoute;
             else if (e.PropertyName == nameof(DayXVM.ShowMediumRoute) && _sceneRenderer != null)
@@ -288,6 +288,9 @@ namespace QUATETIA.ContentViews
                         if (!_disposed)
                         {
                             _sceneRenderer = sceneRenderer;
+                            sceneRenderer.ShowShortRoute = viewModel.ShowShortRoute;
+                            sceneRenderer.ShowMediumRoute = viewModel.ShowMediumRoute;
+                            sceneRenderer.ShowLongRoute = viewModel.ShowLongRoute;
                             _scene = scene;
                             _touchGestureRecognizer = touchGestureRecognizer;
                             _sceneGestureResponder = sceneGestureRenderingResponder;
@@ -410,10 +413,14 @@ namespace QUATETIA.ContentViews
             if (!_disposed)
                 lock (_disposingLock)
                 {
-                    // Handlers are detached so the view model no longer holds this view and resize
-                    // events stop reaching a torn-down scene.
+                    // Handlers are detached and the responder stopped so the view model and the
+                    // gestures no longer hold this view and resize events stop reaching a
+                    // torn-down scene.
                     SizeChanged -= OnSizeChanged;
                     _viewModel.PropertyChanged -= OnViewModelPropertyChanged;
+                    _sceneGestureResponder?.StopResponding();
+                    if (_touchGestureRecognizer != null)
+                        _touchGestureRecognizer.OnSingleTap -= OnTouchGestureRecognizerOnSingleTap;
 
                     _sceneRenderer?.CleanUp();
                     _sceneRenderer = null;

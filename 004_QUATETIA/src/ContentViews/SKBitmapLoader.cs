@@ -45,7 +45,7 @@ namespace QUATETIA.ContentViews
       public static async Task<SKBitmap> LoadWebBitmap(string pathtoBitmap)
       {
          var cancellationokenSource = new CancellationTokenSource(millisecondsDelay: 10000);
-         var response = await _client.GetAsync(pathtoBitmap, cancellationokenSource.Token);
+         using var response = await _client.GetAsync(pathtoBitmap, cancellationokenSource.Token);
          if (response.IsSuccessStatusCode)
          {
             Stream stream = await response.Content.ReadAsStreamAsync();

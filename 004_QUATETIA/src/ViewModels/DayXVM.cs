@@ -107,12 +107,11 @@ namespace QUATETIA.ViewModels
             get
             {
                 string str = "";
-                // Places must not be null; an empty array gives "". Example: {"A","B","C"} gives
-                // "A - B - C.". IndexOf finds the first match, so with {"A","B","A"} the last name
-                // gets " - " instead of ".".
-                foreach (string current in this._day?.Places)
+                // Places must not be null; an empty array gives "". Example: {"A","B","A"} gives
+                // "A - B - A.".
+                for (int i = 0; i < this._day.Places.Length; i++)
                 {
-                    str = str + current + (((IEnumerable<string>)this._day.Places).IndexOf<string>(current) == this._day.Places.Length - 1 ? "." : " - ");
+                    str = str + this._day.Places[i] + (i == this._day.Places.Length - 1 ? "." : " - ");
                 }
 
                 return str;

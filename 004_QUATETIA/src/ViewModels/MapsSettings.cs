@@ -4,7 +4,7 @@ namespace QUATETIA.ViewModels
 {
     /// <summary>
     /// Single shared instance. Each value lives in Preferences under its key, and the getters read
-    /// from there, so the fields below only feed SetProperty.
+    /// from there; the fields below start from the stored values and only feed SetProperty.
     /// </summary>
     public class MapsSettings : ViewModelBase
     {
@@ -50,7 +50,16 @@ namespace QUATETIA.ViewModels
         private int _mapType;
 
         private MapsSettings() {
-        
+            _compassEnabled = CompassEnabled;
+            _rotateGesturesEnabled = RotateGesturesEnabled;
+            _scrollGesturesEnabled = ScrollGesturesEnabled;
+            _tiltGesturesEnabled = TiltGesturesEnabled;
+            _zoomGesturesEnabled = ZoomGesturesEnabled;
+            _zoomControlsEnabled = ZoomControlsEnabled;
+            _isTrafficEnabled = IsTrafficEnabled;
+            _myLocationEnabled = MyLocationEnabled;
+            _myLocationButtonEnabled = MyLocationButtonEnabled;
+            _mapType = MapType;
         }
 
         /// <summary>

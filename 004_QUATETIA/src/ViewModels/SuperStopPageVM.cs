@@ -19,11 +19,15 @@ namespace QUATETIA.ViewModels
 
         /// <summary>
         /// Builds a new ImageSource on every read, with the path resolved through the versioned
-        /// files folder.
+        /// files folder; null when the stop has no photo.
         /// </summary>
         public ImageSource Photo
         {
-            get => ImageSource.FromFile(VersionedFilesVM.Current.LocalPath(this._superStop?.GetInfoValueOrDefault<string>("Photo", this.Language)));
+            get
+            {
+                string? photo = this._superStop?.GetInfoValueOrDefault<string>("Photo", this.Language);
+                return photo == null ? null : ImageSource.FromFile(VersionedFilesVM.Current.LocalPath(photo));
+            }
         }
 
         public string? LinkToMoreInfo
