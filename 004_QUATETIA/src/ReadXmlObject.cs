@@ -29,7 +29,7 @@ namespace QUATETIA
                 // callers can tell a corrupt file from a missing one.
                 try
                 {
-                    return (T)new XmlSerializer(typeof(T)).Deserialize((Stream)fileStream);
+                    return (T)new XmlSerializer(typeof(T)).Deserialize(fileStream);
                 }
                 catch
                 {

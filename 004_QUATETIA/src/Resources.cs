@@ -19,7 +19,7 @@ namespace QUATETIA
         {
             get
             {
-                if (this._assembly == (Assembly)null)
+                if (this._assembly == null)
                     this._assembly = typeof(Resources).GetTypeInfo().Assembly;
                 return this._assembly;
             }
@@ -55,7 +55,7 @@ namespace QUATETIA
 
         public List<string> GetResourceNames()
         {
-            return new List<string>((IEnumerable<string>)this.Assembly.GetManifestResourceNames());
+            return new List<string>(this.Assembly.GetManifestResourceNames());
         }
 
         private Assembly _assembly;

@@ -12,9 +12,9 @@ namespace QUATETIA
         public static string Serialize(object value)
         {
             XmlSerializer xmlSerializer = new XmlSerializer(value.GetType());
-            using (StringWriter stringWriter = (StringWriter)new Utf8StringWriter())
+            using (StringWriter stringWriter = new Utf8StringWriter())
             {
-                xmlSerializer.Serialize((TextWriter)stringWriter, value);
+                xmlSerializer.Serialize(stringWriter, value);
                 return stringWriter.ToString();
             }
         }
@@ -22,9 +22,8 @@ namespace QUATETIA
         public static T Deserialize<T>(string value)
         {
             XmlSerializer xmlSerializer = new XmlSerializer(typeof(T));
-            StringReader stringReader;
-            using ((TextReader)(stringReader = new StringReader(value)))
-                return (T)xmlSerializer.Deserialize((TextReader)(stringReader as StringReader));
+            using (StringReader stringReader = new StringReader(value))
+                return (T)xmlSerializer.Deserialize(stringReader);
         }
 
         /// <summary>

@@ -121,9 +121,9 @@ namespace QUATETIA.ContentViews
         /// </summary>
         private async void OnSuperStopButtonClicked(object sender, EventArgs eventArgs)
         {
-            if ((sender as Button) is Button button)
+            if (sender is Button button)
             {
-                if ((button.CommandParameter as SuperStop) is SuperStop superStop)
+                if (button.CommandParameter is SuperStop superStop)
                 {
                     await Navigation.PushAsync(new SuperStopPage(superStop));
                 }
