@@ -41,7 +41,7 @@ namespace QUATETIA
             {
                 // With ResponseContentRead the body is buffered before GetAsync completes, so the
                 // ten seconds cover the download as well as the headers.
-                CancellationTokenSource cts = new CancellationTokenSource(TimeSpan.FromMilliseconds(10.0 * 1000.0)); // time-out after ten seconds
+                CancellationTokenSource cts = new CancellationTokenSource(TimeSpan.FromMilliseconds(Constants.Web.WebRequestTimeOut)); // time-out after ten seconds
                 using (HttpResponseMessage response = await WebServices._client.GetAsync(uri, HttpCompletionOption.ResponseContentRead, cts.Token))
                 {
                     // The status code in this message never reaches the caller, because the catch

@@ -39,13 +39,13 @@ namespace QUATETIA.ContentViews
       }
 
       /// <summary>
-      /// The request is cancelled after 10000 ms, the same value as Web.WebRequestTimeOut. A
-      /// non-success status throws with the status code as its message.
+      /// The request is cancelled after Web.WebRequestTimeOut milliseconds. A non-success status
+      /// throws with the status code as its message.
       /// </summary>
       public static async Task<SKBitmap> LoadWebBitmap(string pathtoBitmap)
       {
-         var cancellationokenSource = new CancellationTokenSource(millisecondsDelay: 10000);
-         using var response = await _client.GetAsync(pathtoBitmap, cancellationokenSource.Token);
+         var cancellationTokenSource = new CancellationTokenSource(millisecondsDelay: Constants.Web.WebRequestTimeOut);
+         using var response = await _client.GetAsync(pathtoBitmap, cancellationTokenSource.Token);
          if (response.IsSuccessStatusCode)
          {
             Stream stream = await response.Content.ReadAsStreamAsync();
